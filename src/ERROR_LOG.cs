@@ -19,14 +19,11 @@ namespace EnglishLearningMemo_XML {
                 }
                 return _FORM_POS;
             }
-            // The setter tests the stored _FORM_POS, not the incoming value, so an off-screen
-            // value is accepted when the previous position was on screen; the getter then corrects
-            // it on the next read.
             set {
-                if (_FORM_POS.X < 0 || _FORM_POS.X > Screen.PrimaryScreen.Bounds.Width - 50) {
+                if (value.X < 0 || value.X > Screen.PrimaryScreen.Bounds.Width - 50) {
                     value.X = 10;
                 }
-                if (_FORM_POS.Y < 0 || _FORM_POS.Y > Screen.PrimaryScreen.Bounds.Height - 70) {
+                if (value.Y < 0 || value.Y > Screen.PrimaryScreen.Bounds.Height - 70) {
                     value.Y = 10;
                 }
                 _FORM_POS = value;
@@ -43,14 +40,11 @@ namespace EnglishLearningMemo_XML {
                 }
                 return _FORM_SIZE;
             }
-            // As with FORM_POS, the check reads the old _FORM_SIZE, so the clamp to 700 by 600 is
-            // applied to the new value only when the stored size is already below it; the getter
-            // enforces the minimum on read.
             set {
-                if (_FORM_SIZE.Width < 700) {
+                if (value.Width < 700) {
                     value.Width = 700;
                 }
-                if (_FORM_SIZE.Height < 600) {
+                if (value.Height < 600) {
                     value.Height = 600;
                 }
                 _FORM_SIZE = value;
