@@ -9,8 +9,6 @@ namespace EnglishLearningMemo_XML {
     /// One class, so that the tests sharing APPSettings.Instance never run in parallel.
     /// </summary>
     public class SettingsTests {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-
         // Runs the call while a timer closes the window it opens; returns that window's title, or
         // null when none opened.
         private static string ShownTitle(Action call) {
@@ -76,15 +74,15 @@ namespace EnglishLearningMemo_XML {
         public void ErrorsShowTheirMessageAndKeepTheSettings() {
             APPSettings settings = new APPSettings { SORT_COLUMN = 7 };
             APPSettings.Instance = settings;
-            Directory.CreateDirectory(_dir);
-            string notSettings = Path.Combine(_dir, "other.xml");
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            string notSettings = Path.Combine(dir, "other.xml");
             File.WriteAllText(notSettings, "<Other />");
 
-            Assert.Null(ShownTitle(() => settings.ReadFromXMLFile(Path.Combine(_dir, "missing.xml"))));
+            Assert.Null(ShownTitle(() => settings.ReadFromXMLFile(Path.Combine(dir, "missing.xml"))));
             Assert.Equal("config.Read Setting [ serializer ]", ShownTitle(() => settings.ReadFromXMLFile(notSettings)));
             Assert.Same(settings, APPSettings.Instance);
             Assert.Equal(7, APPSettings.Instance.SORT_COLUMN);
-            Assert.Equal("config.Save [ serializer ]", ShownTitle(() => settings.SaveToXMLFile(Path.Combine(_dir, "no", "settings.xml"))));
+            Assert.Equal("config.Save [ serializer ]", ShownTitle(() => settings.SaveToXMLFile(Path.Combine(dir, "no", "settings.xml"))));
         }
 
         [Fact]
