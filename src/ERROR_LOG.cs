@@ -136,7 +136,7 @@ namespace EnglishLearningMemo_XML {
             // Only the last operating system instance is kept; normally there is exactly one.
             foreach (System.Management.ManagementObject mo in mocOs) {
                 // TotalVisibleMemorySize is reported by WMI in kilobytes, hence the KB suffix.
-                strMemory = "物理メモリ合計 : " + mo["TotalVisibleMemorySize"].ToString() + " KB";
+                strMemory = "物理メモリ合計 : " + mo["TotalVisibleMemorySize"]?.ToString() + " KB";
                 strOs = ("OS : " + mo["Caption"]);
             }
             sb.Append(strOs + " / ");
@@ -152,14 +152,12 @@ namespace EnglishLearningMemo_XML {
             System.Management.ManagementObjectSearcher SystemMOS = new System.Management.ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct ");
             System.Management.ManagementObjectCollection SystemMOC = SystemMOS.Get();
             foreach (System.Management.ManagementObject SystemMO in SystemMOC) {
-                // ToString on a null WMI property throws, so a machine lacking any of these values
-                // stops the dialog from appearing.
-                sb.Append("PC : " + SystemMO["Vendor"].ToString() + " / " + SystemMO["Name"].ToString() + " / " + SystemMO["IdentifyingNumber"].ToString() + "\r\n");
+                sb.Append("PC : " + SystemMO["Vendor"]?.ToString() + " / " + SystemMO["Name"]?.ToString() + " / " + SystemMO["IdentifyingNumber"]?.ToString() + "\r\n");
             }
             System.Management.ManagementClass CPU = new System.Management.ManagementClass("Win32_Processor");
             System.Management.ManagementObjectCollection CPUoc = CPU.GetInstances();
             foreach (System.Management.ManagementObject CPU_o in CPUoc) {
-                sb.Append("CPU : " + CPU_o["Name"].ToString() + "\r\n");
+                sb.Append("CPU : " + CPU_o["Name"]?.ToString() + "\r\n");
             }
             sb.Append(strMemory);
             // WMI collections and searchers hold COM resources, so they are disposed explicitly

@@ -88,6 +88,13 @@ namespace EnglishLearningMemo_XML {
         [Fact]
         public void VersionInfoShowsItsDialog() {
             Assert.Equal("バージョン情報", ShownTitle(() => APPSettings.Instance.VersionInfo()));
+            // A machine that reports none of the values still gets the dialog.
+            Environment.SetEnvironmentVariable("WMI_ROOT", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            try {
+                Assert.Equal("バージョン情報", ShownTitle(() => APPSettings.Instance.VersionInfo()));
+            } finally {
+                Environment.SetEnvironmentVariable("WMI_ROOT", null);
+            }
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for WMI (System.Management), which Mono does not implement: only the members that
 // ERROR_LOG.cs calls, answering the three WMI classes of the version dialog from what this Linux
-// machine reports in /etc/os-release, /proc and /sys/class/dmi/id. A value the machine does not
-// report, or does not let be read, is an empty string.
+// machine reports in /etc/os-release, /proc and /sys/class/dmi/id. As in WMI, a value the machine
+// does not report, or does not let be read, is null. The files are read below the folder WMI_ROOT
+// names, if it is set.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -40,7 +41,7 @@ namespace System.Management {
                 case "Win32_OperatingSystem":
                     properties["Caption"] = Field("/etc/os-release", "PRETTY_NAME", '=');
                     // MemTotal is "<n> kB"; WMI also gives TotalVisibleMemorySize in kilobytes.
-                    properties["TotalVisibleMemorySize"] = Field("/proc/meminfo", "MemTotal", ':').Split(' ')[0];
+                    properties["TotalVisibleMemorySize"] = Field("/proc/meminfo", "MemTotal", ':')?.Split(' ')[0];
                     break;
                 case "Win32_ComputerSystemProduct":
                     properties["Vendor"] = Text("/sys/class/dmi/id/sys_vendor");
@@ -57,20 +58,20 @@ namespace System.Management {
         }
         private static string Text(string path) {
             try {
-                return File.ReadAllText(path).Trim();
+                return File.ReadAllText(Environment.GetEnvironmentVariable("WMI_ROOT") + path).Trim();
             } catch (Exception) {
-                return String.Empty;
+                return null;
             }
         }
         // The value of the first "key<separator>value" line of a file, without quotes.
         private static string Field(string path, string key, char separator) {
-            foreach (string line in Text(path).Split('\n')) {
+            foreach (string line in (Text(path) ?? String.Empty).Split('\n')) {
                 int at = line.IndexOf(separator);
                 if (at > 0 && line.Substring(0, at).Trim() == key) {
                     return line.Substring(at + 1).Trim().Trim('"');
                 }
             }
-            return String.Empty;
+            return null;
         }
         public IEnumerator<ManagementObject> GetEnumerator() {
             return _objects.GetEnumerator();
